@@ -1,0 +1,71 @@
+using System;
+using System.Runtime.InteropServices;
+
+
+namespace Redemption
+{
+	#region Interfaces
+
+	#region IRDOSession
+
+	/// <summary>
+	/// Embedded COM type holding only the two session members this code calls.
+	/// </summary>
+	[ComImport]
+	[TypeIdentifier]
+	[Guid("E54C5168-AA8C-405F-9C14-A4037302BD9D")]
+	public interface IRDOSession
+	{
+		[DispId(7)]
+		[return: MarshalAsAttribute(UnmanagedType.Interface)]
+		RDOFolder GetDefaultFolder([In] rdoDefaultFolders FolderType);
+
+		[DispId(20)]
+		[return: MarshalAsAttribute(UnmanagedType.Interface)]
+		RDOMail GetMessageFromMsgFile([In, MarshalAs(UnmanagedType.BStr)] string FileName, [Optional, In, DefaultParameterValue(true)] bool CreateNew);
+
+	}
+
+	#endregion
+
+	#endregion
+
+	#region Enums
+
+	#region rdoDefaultFolders
+
+	/// <summary>
+	/// Values must match the COM library's numbers exactly, since they are passed straight through
+	/// to GetDefaultFolder.
+	/// </summary>
+	[TypeIdentifier("2D5E2D34-BED5-4B9F-9793-A31E26E6806E", "Redemption.rdoDefaultFolders")]
+	[Guid("0710311C-A3F3-4CF1-9407-87439D38C544")]
+	public enum rdoDefaultFolders
+	{
+		olFolderDeletedItems = 3,
+		olFolderOutbox = 4,
+		olFolderSentMail = 5,
+		olFolderInbox = 6,
+		olFolderCalendar = 9,
+		olFolderContacts = 10,
+		olFolderJournal = 11,
+		olFolderNotes = 12,
+		olFolderTasks = 13,
+		olFolderDrafts = 16,
+		olPublicFoldersAllPublicFolders = 18,
+		olFolderConflicts = 19,
+		olFolderSyncIssues = 20,
+		olFolderLocalFailures = 21,
+		olFolderServerFailures = 22,
+		olFolderJunk = 23,
+		olFolderRssSubscriptions = 25,
+		olFolderToDo = 28,
+		olFolderManagedEmail = 29,
+		olPublicFoldersFavorites = 9029,
+		olFolderSuggestedContacts = 30
+	}
+
+	#endregion
+
+	#endregion
+}
