@@ -26,6 +26,38 @@ namespace Redemption
 
 	}
 
+	/// <summary>
+	/// Coclass interface over IRDOSession, with its Guid, as the compiler embeds one.
+	/// </summary>
+	[ComImport]
+	[TypeIdentifier]
+	[Guid("E54C5168-AA8C-405F-9C14-A4037302BD9D")]
+	public interface RDOSession : IRDOSession
+	{
+	}
+
+	#endregion
+
+	#region RDOMail
+
+	/// <summary>
+	/// The two message members this code calls: a field by its DASL name, and a move to a folder.
+	/// </summary>
+	public interface RDOMail
+	{
+		object get_Fields(object PropTag);
+
+		RDOMail Move(RDOFolder DestFolder);
+	}
+
+	#endregion
+
+	#region RDOFolder
+
+	public interface RDOFolder
+	{
+	}
+
 	#endregion
 
 	#endregion

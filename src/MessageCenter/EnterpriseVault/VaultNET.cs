@@ -77,6 +77,22 @@ namespace MessageCenter.EnterpriseVault
         }
 
         /// <summary>
+        /// Builds the download.asp address for the mail's archive item, asking for the server when
+        /// none is set.
+        /// </summary>
+        private static String GetVaultUrl(RDOMail _mail)
+        {
+            RootUrl = VaultManager.VaultServer;
+            if (String.IsNullOrEmpty(RootUrl))
+            {
+                DisplayCredDialog();
+                RootUrl = VaultManager.VaultServer;
+            }
+            return RootUrl + "/" + VaultManager.VaultApp + "/download.asp?VaultId=" + _mail.get_Fields(archiveID_DASL)
+                + "&SavesetId=" + _mail.get_Fields(savesetID_DASL);
+        }
+
+        /// <summary>
         /// Asks the user for server and login; Cancel aborts the current message by throwing.
         /// </summary>
         private static DialogResult DisplayCredDialog()
