@@ -9,10 +9,10 @@ namespace Redemption
 	#region IRDOSession
 
 	/// <summary>
-	/// Embedded COM type holding only the two session members this code calls.
+	/// COM type holding only the two session members this code calls. Not marked as an embedded
+	/// type, so that callers outside this assembly can name it and hand in a session.
 	/// </summary>
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("E54C5168-AA8C-405F-9C14-A4037302BD9D")]
 	public interface IRDOSession
 	{
@@ -27,10 +27,9 @@ namespace Redemption
 	}
 
 	/// <summary>
-	/// Coclass interface over IRDOSession, with its Guid, as the compiler embeds one.
+	/// Coclass interface over IRDOSession, with the same Guid.
 	/// </summary>
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("E54C5168-AA8C-405F-9C14-A4037302BD9D")]
 	public interface RDOSession : IRDOSession
 	{
@@ -70,7 +69,6 @@ namespace Redemption
 	/// Values must match the COM library's numbers exactly, since they are passed straight through
 	/// to GetDefaultFolder.
 	/// </summary>
-	[TypeIdentifier("2D5E2D34-BED5-4B9F-9793-A31E26E6806E", "Redemption.rdoDefaultFolders")]
 	[Guid("0710311C-A3F3-4CF1-9407-87439D38C544")]
 	public enum rdoDefaultFolders
 	{
