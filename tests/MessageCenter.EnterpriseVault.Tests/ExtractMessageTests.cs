@@ -103,6 +103,19 @@ namespace MessageCenter.EnterpriseVault.Tests
         }
 
         [Fact]
+        public void WithEvStore_TheApiRouteFetchesWithoutServer()
+        {
+            Environment.SetEnvironmentVariable("EV_STORE", Store);
+            VaultManager.VaultServer = "http://127.0.0.1:9"; // nothing listens there
+            bool vaulted;
+
+            RDOMail message = Extract("S1", out vaulted);
+
+            Assert.True(vaulted);
+            AssertInDeletedItems(message);
+        }
+
+        [Fact]
         public void ItemTheVaultLacks_GivesTheShortcutBack()
         {
             VaultManager.VaultServer = StartServer();
