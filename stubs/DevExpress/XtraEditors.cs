@@ -66,8 +66,6 @@ namespace DevExpress.XtraEditors
     /// </summary>
     public class PictureEdit : PictureBox
     {
-        private readonly ToolTip _toolTip = new ToolTip();
-
         public PictureEdit()
         {
             Properties = new PictureEditProperties(this);
@@ -82,11 +80,10 @@ namespace DevExpress.XtraEditors
             set { Image = value as Image; }
         }
 
-        public bool ShowToolTips
-        {
-            get { return _toolTip.Active; }
-            set { _toolTip.Active = value; }
-        }
+        /// <summary>
+        /// The picture has no tool tip of its own to show.
+        /// </summary>
+        public bool ShowToolTips { get; set; }
     }
 
     /// <summary>
