@@ -10,10 +10,12 @@ namespace Redemption
 
 	/// <summary>
 	/// COM type holding only the two session members this code calls. Not marked as an embedded
-	/// type, so that callers outside this assembly can name it and hand in a session.
+	/// type, so that callers outside this assembly can name it and hand in a session. The other
+	/// members are not declared, so calls go through IDispatch by DispId, not by vtable slot.
 	/// </summary>
 	[ComImport]
 	[Guid("E54C5168-AA8C-405F-9C14-A4037302BD9D")]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IRDOSession
 	{
 		[DispId(7)]

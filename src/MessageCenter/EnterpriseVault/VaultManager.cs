@@ -219,14 +219,21 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return "";
                 }
+                parent.Close();
                 RegistryKey regkey = Reg.GetRegistryKey(RegistryKeyPermissionCheck.ReadWriteSubTree);
-
-                // Does the KEY (Name-Value) pair exist?
-                if (regkey.GetValue("VaultServer") == null)
+                try
                 {
-                    return "";
+                    // Does the KEY (Name-Value) pair exist?
+                    if (regkey.GetValue("VaultServer") == null)
+                    {
+                        return "";
+                    }
+                    return (String)(regkey.GetValue("VaultServer") as String);
                 }
-                return (String)(regkey.GetValue("VaultServer") as String);
+                finally
+                {
+                    regkey.Close();
+                }
             }
             set
             {

@@ -73,6 +73,10 @@ namespace MessageCenter.EnterpriseVault
 
                     throw e;
                 }
+                finally
+                {
+                    client.Dispose();
+                }
             }
         }
 
@@ -111,11 +115,13 @@ namespace MessageCenter.EnterpriseVault
                     VaultManager.VaultLogin = dialog.login;
                     VaultManager.VaultPassword = dialog.password;
                 }
+                dialog.Dispose();
             }
             else
             {
                 // user clicked cancel on the credentials dialog
                 // User has requested cancelling this e-mail.
+                dialog.Dispose();
                 throw new CancelExportMessageException();
             }
 
