@@ -228,7 +228,7 @@ namespace MessageCenter.EnterpriseVault
                     {
                         return "";
                     }
-                    return (String)(regkey.GetValue("VaultServer") as String);
+                    return regkey.GetValue("VaultServer") as String;
                 }
                 finally
                 {
@@ -271,7 +271,7 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return "EnterpriseVault";
                 }
-                return (String)(regkey.GetValue("VaultApp") as String);
+                return regkey.GetValue("VaultApp") as String;
             }
             set
             {
@@ -306,7 +306,7 @@ namespace MessageCenter.EnterpriseVault
                 {
                     return "";
                 }
-                return (String)(regkey.GetValue("VaultDomain") as String);
+                return regkey.GetValue("VaultDomain") as String;
             }
             set
             {
