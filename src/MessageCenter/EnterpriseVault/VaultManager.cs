@@ -25,7 +25,7 @@ namespace MessageCenter.EnterpriseVault
         private string TempFile;
 
         /// <summary>
-        /// Never assigned in the shown code, so Vault_Curl always returns null.
+        /// Never assigned, so Vault_Curl always returns null.
         /// </summary>
         IVault _VaultCurl;
         IVault _VaultNET;
