@@ -19,11 +19,11 @@ namespace Redemption
 	public interface IRDOSession
 	{
 		[DispId(7)]
-		[return: MarshalAsAttribute(UnmanagedType.Interface)]
+		[return: MarshalAs(UnmanagedType.Interface)]
 		RDOFolder GetDefaultFolder([In] rdoDefaultFolders FolderType);
 
 		[DispId(20)]
-		[return: MarshalAsAttribute(UnmanagedType.Interface)]
+		[return: MarshalAs(UnmanagedType.Interface)]
 		RDOMail GetMessageFromMsgFile([In, MarshalAs(UnmanagedType.BStr)] string FileName, [Optional, In, DefaultParameterValue(true)] bool CreateNew);
 
 	}
